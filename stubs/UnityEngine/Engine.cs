@@ -48,11 +48,12 @@ namespace UnityEngine
 				Call (c, message, args);
 		}
 
-		public static void Call (Component c, string message, params object[] args)
+		// False when the script has no such method
+		public static bool Call (Component c, string message, params object[] args)
 		{
 			Behaviour b = c as Behaviour;
 			if (c.destroyed || (b != null && !b.enabled && (message == "Start" || message == "Update")))
-				return;
+				return true;
 			for (Type t = c.GetType (); t != null; t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (m.Name == message && m.GetParameters ().Length == args.Length) {
@@ -61,8 +62,9 @@ namespace UnityEngine
 						} catch (TargetInvocationException e) {
 							ExceptionDispatchInfo.Capture (e.InnerException).Throw ();
 						}
-						return;
+						return true;
 					}
+			return false;
 		}
 
 		// To every active object of the scene

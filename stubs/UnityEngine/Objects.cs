@@ -60,13 +60,15 @@ namespace UnityEngine
 			Engine.scene.Add (this);
 		}
 
-		public T AddComponent<T> () where T : Component, new()
+		public Component AddComponent (Type type)
 		{
-			T component = new T ();
+			Component component = (Component)Activator.CreateInstance (type);
 			component.gameObject = this;
 			components.Add (component);
 			return component;
 		}
+
+		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof (T)); }
 
 		public T GetComponent<T> () where T : class
 		{
