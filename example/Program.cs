@@ -79,7 +79,7 @@ public static class Game
 				Input.mouseButtons[0] = w[3] == "down";
 			break;
 		case "axis":
-			Input.axes[w[1]] = Number (w[2]);
+			Input.axes[w[1].Replace ('_', ' ')] = Number (w[2]);
 			break;
 		case "frame":
 			Frames (w.Length > 1 ? int.Parse (w[1]) : 1);
