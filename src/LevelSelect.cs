@@ -200,7 +200,9 @@ public class LevelSelect : MonoBehaviour
 			nextLevel = _currentLevel+1;
 		}
 
+		PreviousLevelSprite.SpriteName = Levels[prevLevel].SpriteName;
 		CurrentLevelSprite.SpriteName = Levels[_currentLevel].SpriteName;
+		NextLevelSprite.SpriteName = Levels[nextLevel].SpriteName;
 		currentLevel = _currentLevel;
 		string nameString = Levels[currentLevel].LevelName;
 		LevelName.Text = nameString;
@@ -246,7 +248,7 @@ public class LevelSelect : MonoBehaviour
 			PlayerPrefs.SetInt ("CurrentSessionLevel" + i.ToString(),Account.instance.currentSession.Levels [i]);
 		}
 		PlayerPrefs.SetInt ("CurrentSessionCurrentLevel",Account.instance.currentSession.currentLevel);
-		PlayerPrefs.SetInt ("PlayerPlacement", Account.instance.currentSession.currentPlacement);
+		PlayerPrefs.SetInt ("CurrentSessionPlacement", Account.instance.currentSession.currentPlacement);
 		PlayerPrefs.SetInt ("SessionIndex", Account.instance.currentSession.index);
 		PlayerPrefs.SetInt ("ThisSession", Sessions [currentSession].thisSession);
 		PlayerPrefs.SetInt ("Reward", Sessions [currentSession].Rewards [currentSelectedSessionLevel]);
@@ -284,6 +286,9 @@ public class LevelSelect : MonoBehaviour
 		}
 		Debug.Log ("PrevLevel: " + prevLevel + " NextLevel: " + nextLevel);
 		currentSession = _currentSession;
+		PreviousSessionSprite.SpriteName = Sessions[prevLevel].SpriteName;
+		CurrentSessionSprite.SpriteName = Sessions[currentSession].SpriteName;
+		NextSessionSprite.SpriteName = Sessions[nextLevel].SpriteName;
 		// Session level numbers are one-based, hence the minus one into Levels; every session
 		// needs at least four levels.
 		SessionLevel1.SpriteName = Levels[Sessions[currentSession].session.Levels[0]-1].SpriteName;
@@ -355,9 +360,8 @@ public class LevelSelect : MonoBehaviour
 		}
 		currentSelectedSessionLevel = bleh;
 		currentSessionSprite.Color = Color.white;
-		// This writes into the session currently held by the account, which may not be the one
-		// shown until PlaySession assigns it.
-		Account.instance.currentSession.currentLevel = bleh;
+		// The shown session, which PlaySession hands to the account.
+		Sessions [currentSession].session.currentLevel = bleh;
 		int pointsForFirst = Levels [Sessions [currentSession].session.Levels [bleh] - 1].pointsForBasicFirstPlace
 			+ (Levels [Sessions [currentSession].session.Levels [bleh] - 1].pointsPerDifficulty * Sessions [currentSession].Difficulty);
 		RequirementFirst.Text = Account.instance.ConvertScore (pointsForFirst) + " Points";
