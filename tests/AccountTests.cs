@@ -59,4 +59,23 @@ public class AccountTests : SceneTest
 		Assert.Equal (new[] { 900, 2, 1, -1, -1 }, new[] { PlayerPrefs.GetInt ("Money"), PlayerPrefs.GetInt ("CompletedObjectives"), PlayerPrefs.GetInt ("Ads"),
 			PlayerPrefs.GetInt ("CurrentCar", -1), PlayerPrefs.GetInt ("RookiePowerUpgrade", -1) });
 	}
+
+	[Fact]
+	public void MoneyAndScoreText ()
+	{
+		Start ("Garage");
+		Assert.Equal ("$12.345", Account.instance.ConvertMoney (12345));
+		Assert.Equal ("12.345", Account.instance.ConvertScore (12345));
+	}
+
+	[Fact]
+	public void WheelFrictionFollowsTheCarAndItsGrip ()
+	{
+		Start ("Garage");
+		WheelFrictionCurve forward = Account.instance.getForwardWheelCollider (1, 2);
+		WheelFrictionCurve sideward = Account.instance.getSidewardWheelCollider (0, 3);
+		Assert.Equal (new[] { 6340, 1726.6f, 0.274f, 5349.9f, 1425.1f, 0.2f },
+			new[] { forward.extremumValue, forward.asymptoteValue, forward.stiffness, sideward.extremumValue, sideward.asymptoteValue, sideward.stiffness }, new Near ());
+	}
 }
+

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -39,4 +40,11 @@ public abstract class SceneTest
 	{
 		return Engine.log.Contains (call);
 	}
+}
+
+// Floats equal to three decimals
+public class Near : IEqualityComparer<float>
+{
+	public bool Equals (float a, float b) { return System.Math.Abs (a - b) < 1e-3f; }
+	public int GetHashCode (float f) { return 0; }
 }
