@@ -113,6 +113,7 @@ public static class Scenes
 			"SessionLevel1", "SessionLevel2", "SessionLevel3", "SessionLevel4", "Lock2", "Lock3", "Lock4", "SessionLevel1Name", "SessionLevel2Name", "SessionLevel3Name", "SessionLevel4Name",
 			"Medal1", "Medal2", "Medal3", "Medal4", "RequirementFirst", "RequirementSecond", "RequirementThird", "BestScore", "UnlockRequirements");
 		Controls (select, select.ChampionshipScreen.transform, "mediumChampionshipButton", "hardChampionshipButton", "mediumChampionshipLocked", "hardChampionshipLocked");
+		select.UnlockRequirements.Text = "Win the level before this one";
 		select.mediumChampionshipLocked.IsVisible = false;
 		select.hardChampionshipLocked.IsVisible = false;
 	}

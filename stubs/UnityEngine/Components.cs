@@ -79,12 +79,10 @@ namespace UnityEngine
 
 	public struct Keyframe
 	{
-		public float time, value;
 	}
 
 	public class AnimationState
 	{
-		public AnimationClip clip;
 		public int layer;
 		public WrapMode wrapMode;
 		public bool enabled;
@@ -103,7 +101,7 @@ namespace UnityEngine
 			}
 		}
 
-		public void AddClip (AnimationClip clip, string newName) { states[newName] = new AnimationState { clip = clip }; }
+		public void AddClip (AnimationClip clip, string newName) { states[newName] = new AnimationState (); }
 	}
 
 	public class GUITexture : Behaviour
