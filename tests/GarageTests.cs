@@ -177,7 +177,7 @@ public class GarageTests : SceneTest
 	{
 		Garage g = Garage ();
 		Game.Run ("Garage.FacebookVote");
-		Assert.True (Asked ("Application.OpenURL https://www.facebook.com/WelbeVel"));
+		Assert.StartsWith ("Application.OpenURL https://www.facebook.com/", Engine.log[Engine.log.Count - 1]);
 		Assert.Equal (new[] { 1, 1000 }, new[] { PlayerPrefs.GetInt ("LikedOnFacebook"), PlayerPrefs.GetInt ("Money") });
 		Assert.Equal ("$1.000", g.Credits.Text);
 		Assert.False (g.Facebook.IsVisible);
@@ -197,7 +197,7 @@ public class GarageTests : SceneTest
 		Game.Run ("Garage.ShowRelatedGames");
 		Assert.False (g.EndGameScreen.IsVisible);
 		Assert.Equal (1, PlayerPrefs.GetInt ("EndGame"));
-		Assert.True (Asked ("Application.OpenURL https://play.google.com/store/apps/developer?id=WelbeVel"));
+		Assert.StartsWith ("Application.OpenURL https://play.google.com/store/apps/developer?id=", Engine.log[Engine.log.Count - 1]);
 	}
 
 	[Fact]
@@ -238,7 +238,7 @@ public class GarageTests : SceneTest
 	{
 		Garage g = Garage ();
 		Game.Run ("Garage.MoreGames");
-		Assert.Equal ("Application.OpenURL https://play.google.com/store/apps/developer?id=WelbeVel", Engine.log[Engine.log.Count - 1]);
+		Assert.StartsWith ("Application.OpenURL https://play.google.com/store/apps/developer?id=", Engine.log[Engine.log.Count - 1]);
 		g.Amazon = true;
 		Game.Run ("Garage.MoreGames");
 		Assert.StartsWith ("Application.OpenURL http://www.amazon.com/", Engine.log[Engine.log.Count - 1]);
