@@ -231,7 +231,7 @@ public class StadiumTests : SceneTest
 		Game.Run ("frame");
 		Vector3 e = look.transform.localEulerAngles;
 		Assert.Equal (new float[] { 300, 15, 0 }, new[] { e.x, e.y, e.z }, new Near ());
-		look.transform.localEulerAngles = Vector3.zero;
+		look.transform.localEulerAngles = new Vector3 (0, 0, 0);
 		look.axes = MouseLook.RotationAxes.MouseX;
 		Game.Run ("frame");
 		Assert.Equal (new float[] { 0, 15 }, new[] { look.transform.localEulerAngles.x, look.transform.localEulerAngles.y }, new Near ());
