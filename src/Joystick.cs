@@ -141,11 +141,14 @@ public class Joystick : MonoBehaviour
 		else
 			tapCount = 0;
 		
-		// With no touch, the reset runs every frame, which is what decays the normals.
+		// With no touch, or no finger latched, the reset runs every frame, which is what decays the
+		// normals.
 		if (count == 0)
 			ResetJoystick();
 		else
 		{
+			if (!IsFingerDown())
+				ResetJoystick();
 			for(int ini = 0; ini < count; ini++)
 			{
 				Vector2 joystickPosition;

@@ -23,10 +23,14 @@ public class PlayAnimation : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The linked piece plays first, so a chain of connections starts together; each call also
-	/// counts a special destruction.
+	/// The linked piece plays first, so a chain of connections starts together; each piece plays
+	/// once and counts one special destruction.
 	/// </summary>
 	public void PlayAnim(){
+		if(alreadyDone)
+			return;
+		alreadyDone = true;
+
 		if(connection != null)
 			connection.PlayAnim();
 
@@ -34,7 +38,5 @@ public class PlayAnimation : MonoBehaviour {
 
 		animator.enabled = true;
 		animator.speed = 1;
-
-		alreadyDone = true;
 	}
 }

@@ -35,8 +35,8 @@ public class StadiumTests : SceneTest
 		Assert.True (c.animationObject.activeSelf && Playing ("Piece1") && Playing ("Piece2"));
 		Assert.False (Playing ("Piece3"));
 		Assert.Equal (500, ScoreManager.instance.Score);
-		// The building, Piece1, and Piece2 after its linked Piece1
-		Assert.Equal (4, GameManager.instance.SpecialDestructions);
+		// The building, Piece1 and Piece2, each once though Piece2 links Piece1
+		Assert.Equal (3, GameManager.instance.SpecialDestructions);
 	}
 
 	[Fact]
@@ -187,6 +187,9 @@ public class StadiumTests : SceneTest
 		Game.Run ("touch 1114 174 Ended 2");
 		Game.Run ("frame");
 		Assert.Equal (0.9f, j.JoystickNormals.y, 3);
+		// Finger 1 still touches elsewhere: the released stick keeps easing back
+		Game.Run ("frame");
+		Assert.Equal (0.81f, j.JoystickNormals.y, 3);
 	}
 
 	[Fact]
