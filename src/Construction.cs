@@ -45,15 +45,15 @@ public class Construction : MonoBehaviour {
 					animationObject.GetComponent<PlayAnimation>().PlayAnim();
 				}
 
-				foreach(Transform childCTransform in animationObject.transform)
+				foreach(Transform childTransform in animationObject.transform)
 				{
 					// Pieces disabled in the hierarchy are not animated.
-					if(!childCTransform.gameObject.activeInHierarchy)
+					if(!childTransform.gameObject.activeInHierarchy)
 						continue;
 
-					if(childCTransform.GetComponent<PlayAnimation>() != null)
+					if(childTransform.GetComponent<PlayAnimation>() != null)
 					{
-						childCTransform.GetComponent<PlayAnimation>().PlayAnim();
+						childTransform.GetComponent<PlayAnimation>().PlayAnim();
 					}
 				}
 

@@ -28,9 +28,9 @@ public class DeformableCar : MonoBehaviour
 				{
 					Vector3 pointPos = _deformable.transform.position;
 					
-					foreach(int _vecti in _deformable.verticesIndex)
+					foreach(int _index in _deformable.verticesIndex)
 					{
-						tmpVertices[_vecti] = (_deformable.gameObject.transform.parent.InverseTransformPoint(pointPos));
+						tmpVertices[_index] = (_deformable.gameObject.transform.parent.InverseTransformPoint(pointPos));
 					}
 				}
 			}

@@ -25,7 +25,7 @@ public class DeformableVertice : MonoBehaviour {
 		DeformableCar _deformableCar = owner.GetComponent<DeformableCar>();
 		
 		// This is a copy; the whole array is assigned back below.
-		Vector3[] tmpMeshVrxs = _deformableCar.myMesh.vertices;
+		Vector3[] tmpVertices = _deformableCar.myMesh.vertices;
 		
 		Vector3 pointPos;
 		
@@ -35,10 +35,10 @@ public class DeformableVertice : MonoBehaviour {
 		
 		foreach(int _index in verticesIndex)
 		{
-				tmpMeshVrxs[_index] = owner.transform.InverseTransformPoint(pointPos);
+				tmpVertices[_index] = owner.transform.InverseTransformPoint(pointPos);
 		}
 		
-		_deformableCar.myMesh.vertices = tmpMeshVrxs;
+		_deformableCar.myMesh.vertices = tmpVertices;
 		_deformableCar.myMesh.RecalculateBounds();
 		_deformableCar.myMesh.RecalculateNormals();
 		_deformableCar.GetComponent<MeshFilter>().sharedMesh = _deformableCar.myMesh;

@@ -149,7 +149,7 @@ public class Joystick : MonoBehaviour
 		{
 			if (!IsFingerDown())
 				ResetJoystick();
-			for(int ini = 0; ini < count; ini++)
+			for(int i = 0; i < count; i++)
 			{
 				Vector2 joystickPosition;
 				int fingerId;
@@ -168,7 +168,7 @@ public class Joystick : MonoBehaviour
 				}
 				else
 				{
-					Touch touch = Input.GetTouch(ini);
+					Touch touch = Input.GetTouch(i);
 					lasttouch = touch;
 					
 					joystickPosition = touch.position - guiTouchOffset;
@@ -240,17 +240,17 @@ public class Joystick : MonoBehaviour
 		
 		// Per-axis dead zone: smaller magnitudes become zero; with normalize on, the rest is
 		// rescaled, e.g. dead zone 0.2 maps 0.6 to 0.5.
-		float signX = Mathf.Abs(position.x);
-		if (signX < deadZone.x)
+		float absoluteX = Mathf.Abs(position.x);
+		if (absoluteX < deadZone.x)
 			position.x = 0;
 		else if (normalize)
-			position.x = Mathf.Sign(position.x) * (signX - deadZone.x) / (1 - deadZone.x);
+			position.x = Mathf.Sign(position.x) * (absoluteX - deadZone.x) / (1 - deadZone.x);
 		
-		float signY = Mathf.Abs(position.y);
-		if (signY < deadZone.y)
+		float absoluteY = Mathf.Abs(position.y);
+		if (absoluteY < deadZone.y)
 			position.y = 0;
 		else if (normalize)
-			position.y = Mathf.Sign(position.y) * (signY - deadZone.y) / (1 - deadZone.y);
+			position.y = Mathf.Sign(position.y) * (absoluteY - deadZone.y) / (1 - deadZone.y);
 		
 	}
 	

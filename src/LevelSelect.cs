@@ -272,23 +272,23 @@ public class LevelSelect : MonoBehaviour
 	}
 	public void SetSessions(int _currentSession) {
 		Debug.Log ("CurrentSession: " + _currentSession);
-		int prevLevel;
+		int prevSession;
 		if(_currentSession-1 < 0) {
-			prevLevel = Sessions.Count-1;
+			prevSession = Sessions.Count-1;
 		} else {
-			prevLevel = _currentSession-1;
+			prevSession = _currentSession-1;
 		}
-		int nextLevel;
+		int nextSession;
 		if(_currentSession+1 >= Sessions.Count) {
-			nextLevel = 0;
+			nextSession = 0;
 		} else {
-			nextLevel = _currentSession+1;
+			nextSession = _currentSession+1;
 		}
-		Debug.Log ("PrevLevel: " + prevLevel + " NextLevel: " + nextLevel);
+		Debug.Log ("PrevLevel: " + prevSession + " NextLevel: " + nextSession);
 		currentSession = _currentSession;
-		PreviousSessionSprite.SpriteName = Sessions[prevLevel].SpriteName;
+		PreviousSessionSprite.SpriteName = Sessions[prevSession].SpriteName;
 		CurrentSessionSprite.SpriteName = Sessions[currentSession].SpriteName;
-		NextSessionSprite.SpriteName = Sessions[nextLevel].SpriteName;
+		NextSessionSprite.SpriteName = Sessions[nextSession].SpriteName;
 		// Session level numbers are one-based, hence the minus one into Levels; every session
 		// needs at least four levels.
 		SessionLevel1.SpriteName = Levels[Sessions[currentSession].session.Levels[0]-1].SpriteName;
@@ -324,18 +324,18 @@ public class LevelSelect : MonoBehaviour
 	//This calculates the medal received for beating the level. If current
 	//player's score does not meet any requirements then no medal is shown
 	//until one is met then forth.
-	public string calcMedal(int bleh) {
+	public string calcMedal(int sessionLevel) {
 		// First place needs the base points plus the per-difficulty points times difficulty; each
 		// lower medal needs one more placement step less, e.g. 1000 + 200 * 2 = 1400, so with 300
 		// per placement silver is 1100 and bronze 800.
-		int pointsForFirst = Levels [Sessions [currentSession].session.Levels [bleh] - 1].pointsForBasicFirstPlace
-			+ (Levels [Sessions [currentSession].session.Levels [bleh] - 1].pointsPerDifficulty * Sessions [currentSession].Difficulty);
-		int currentPlayerScore = PlayerPrefs.GetInt (Sessions [currentSession].LevelName + "Scores" + bleh, 0);
+		int pointsForFirst = Levels [Sessions [currentSession].session.Levels [sessionLevel] - 1].pointsForBasicFirstPlace
+			+ (Levels [Sessions [currentSession].session.Levels [sessionLevel] - 1].pointsPerDifficulty * Sessions [currentSession].Difficulty);
+		int currentPlayerScore = PlayerPrefs.GetInt (Sessions [currentSession].LevelName + "Scores" + sessionLevel, 0);
 		if (currentPlayerScore >= pointsForFirst) {
 			return "gold_medal";
-		} else if (currentPlayerScore >= (pointsForFirst - Levels[Sessions[currentSession].session.Levels[bleh]-1].pointsPerPlacement)) {
+		} else if (currentPlayerScore >= (pointsForFirst - Levels[Sessions[currentSession].session.Levels[sessionLevel]-1].pointsPerPlacement)) {
 			return "silver_medal";
-		} else if (currentPlayerScore >= (pointsForFirst - Levels[Sessions[currentSession].session.Levels[bleh]-1].pointsPerPlacement*2)) {
+		} else if (currentPlayerScore >= (pointsForFirst - Levels[Sessions[currentSession].session.Levels[sessionLevel]-1].pointsPerPlacement*2)) {
 			return "bronze_medal";
 		}
 		return string.Empty;
@@ -344,34 +344,34 @@ public class LevelSelect : MonoBehaviour
 	//Below sets the level in the session to be worked on while in the
 	//callback to define what level should be loaded for the actual
 	//racing portion.
-	public void SelectSessionLevel(int bleh) {
+	public void SelectSessionLevel(int sessionLevel) {
 		// The previously selected thumbnail is greyed before the new one is highlighted white.
 		if (currentSessionSprite != null) {
 			currentSessionSprite.Color = Color.grey;
 		}
-		if (bleh == 0) {
+		if (sessionLevel == 0) {
 			currentSessionSprite = SessionLevel1;
-		} else if (bleh == 1) {
+		} else if (sessionLevel == 1) {
 			currentSessionSprite = SessionLevel2;
-		} else if (bleh == 2) {
+		} else if (sessionLevel == 2) {
 			currentSessionSprite = SessionLevel3;
-		} else if (bleh == 3) {
+		} else if (sessionLevel == 3) {
 			currentSessionSprite = SessionLevel4;
 		}
-		currentSelectedSessionLevel = bleh;
+		currentSelectedSessionLevel = sessionLevel;
 		currentSessionSprite.Color = Color.white;
 		// The shown session, which PlaySession hands to the account.
-		Sessions [currentSession].session.currentLevel = bleh;
-		int pointsForFirst = Levels [Sessions [currentSession].session.Levels [bleh] - 1].pointsForBasicFirstPlace
-			+ (Levels [Sessions [currentSession].session.Levels [bleh] - 1].pointsPerDifficulty * Sessions [currentSession].Difficulty);
+		Sessions [currentSession].session.currentLevel = sessionLevel;
+		int pointsForFirst = Levels [Sessions [currentSession].session.Levels [sessionLevel] - 1].pointsForBasicFirstPlace
+			+ (Levels [Sessions [currentSession].session.Levels [sessionLevel] - 1].pointsPerDifficulty * Sessions [currentSession].Difficulty);
 		RequirementFirst.Text = Account.instance.ConvertScore (pointsForFirst) + " Points";
-		RequirementSecond.Text = Account.instance.ConvertScore (pointsForFirst - Levels[Sessions[currentSession].session.Levels[bleh]-1].pointsPerPlacement) + " Points";
-		RequirementThird.Text = Account.instance.ConvertScore (pointsForFirst - Levels[Sessions[currentSession].session.Levels[bleh]-1].pointsPerPlacement*2) + " Points";
+		RequirementSecond.Text = Account.instance.ConvertScore (pointsForFirst - Levels[Sessions[currentSession].session.Levels[sessionLevel]-1].pointsPerPlacement) + " Points";
+		RequirementThird.Text = Account.instance.ConvertScore (pointsForFirst - Levels[Sessions[currentSession].session.Levels[sessionLevel]-1].pointsPerPlacement*2) + " Points";
 		BestScore.Text = "Best score: " + Account.instance.ConvertScore(PlayerPrefs.GetInt(Sessions [currentSession].LevelName + "Scores" + currentSelectedSessionLevel,0));
 
-		SessionObjectives.Text = "Reward: " + Account.instance.ConvertMoney(Sessions [currentSession].Rewards[bleh]);
+		SessionObjectives.Text = "Reward: " + Account.instance.ConvertMoney(Sessions [currentSession].Rewards[sessionLevel]);
 
-		if (Sessions [currentSession].LevelUnlocks [bleh]) {
+		if (Sessions [currentSession].LevelUnlocks [sessionLevel]) {
 			SessionPlayButton.Enable ();
 			UnlockRequirements.IsVisible = false;
 		} else {

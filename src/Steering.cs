@@ -106,19 +106,19 @@ public class Steering : MonoBehaviour
 				// Returns to centre at wheelFreeSpeed degrees per second, e.g. 200 × 0.016 s = 3.2
 				// per frame; an overshooting step snaps to zero and skips this frame's transform
 				// update.
-				float signFactor = wheelFreeSpeed * Time.deltaTime;
-				if(Mathf.Abs(signFactor) > Mathf.Abs(wheelAngle))
+				float step = wheelFreeSpeed * Time.deltaTime;
+				if(Mathf.Abs(step) > Mathf.Abs(wheelAngle))
 				{
 					wheelAngle = 0;
 					return;
 				}
 				if(wheelAngle > 0)
 				{
-					wheelAngle -= signFactor;
+					wheelAngle -= step;
 				}
 				else
 				{
-					wheelAngle += signFactor;
+					wheelAngle += step;
 				}
 			}
 		}
