@@ -53,7 +53,7 @@ public class Garage : MonoBehaviour {
 
 		// Adjust background size
 		// Get the size of the sprite so we can set it perfectly by accounting for the aspect ratio of the screen
-		GarageBackground.localScale = new Vector3(1, 1, 1);
+		GarageBackground.localScale = Vector3.one;
 		// The sprite's world bounds, trimmed by fixed margins, are divided into the camera's
 		// visible world size so the background is stretched to fill the screen on any aspect
 		// ratio.
@@ -217,7 +217,6 @@ public class Garage : MonoBehaviour {
 	}
 	public void CloseRate () {
 		RateScreen.IsVisible = false;
-		int i= PlayerPrefs.GetInt("RateCounter",0);
 		// The counter is dropped back to 2, so the prompt needs the counter to climb to 4 again
 		// before it returns.
 		PlayerPrefs.SetInt("RateCounter",2);

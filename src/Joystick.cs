@@ -178,12 +178,7 @@ public class Joystick : MonoBehaviour
 					phase = touch.phase;
 				}
 
-				bool joystickfingerdown = false;
 				if (gui.HitTest(fingerPosition))
-				{
-					joystickfingerdown = true;
-				}
-				if (joystickfingerdown )
 				{
 					// Touching the texture latches that finger; a different finger over the
 					// texture takes the latch over.
@@ -212,7 +207,7 @@ public class Joystick : MonoBehaviour
 					
 					// joystickPosition is the inset origin that centres the texture on the finger;
 					// GetRadius keeps it within maxLength of the rest origin.
-					Vector2 diff = GetRadius(new Vector2(joystickPosition.x, joystickPosition.y));
+					Vector2 diff = GetRadius(joystickPosition);
 					
 					gui.pixelInset = new Rect(diff.x, diff.y, gui.pixelInset.width, gui.pixelInset.height);
 

@@ -204,8 +204,7 @@ public class LevelSelect : MonoBehaviour
 		CurrentLevelSprite.SpriteName = Levels[_currentLevel].SpriteName;
 		NextLevelSprite.SpriteName = Levels[nextLevel].SpriteName;
 		currentLevel = _currentLevel;
-		string nameString = Levels[currentLevel].LevelName;
-		LevelName.Text = nameString;
+		LevelName.Text = Levels[currentLevel].LevelName;
 		LevelLocked.IsVisible = !Levels [currentLevel].Unlocked;
 		if(Levels[currentLevel].Unlocked) {
 			LevelObjectives.Text = "Reward: " + Account.instance.ConvertMoney(Levels[currentLevel].Reward);
@@ -306,8 +305,7 @@ public class LevelSelect : MonoBehaviour
 		Medal2.SpriteName = calcMedal(1);
 		Medal3.SpriteName = calcMedal(2);
 		Medal4.SpriteName = calcMedal(3);
-		string nameString = Sessions[currentSession].LevelName;
-		SessionName.Text = nameString;
+		SessionName.Text = Sessions[currentSession].LevelName;
 		SessionLocked.IsVisible = !Sessions[currentSession].Unlocked;
 		if(Sessions[currentSession].Unlocked) {
 			// Uses the level selected before this call; SelectSessionLevel(0) below overwrites the
