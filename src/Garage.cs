@@ -306,11 +306,11 @@ public class Garage : MonoBehaviour {
 
 		// Each bar maps the stat to the 0..1 range; 0.003030303 is 1/330 and 0.0015151515 is
 		// 1/660, so power 165 shows half a bar.
-		Power.Value = (0.003030303f) * (((float)currentCar.StartPower) + ((float)currentCar.PowerUpgrade * (float)Account.instance.PowerPerUpgrade));
-		Torque.Value = (0.0015151515f) * (((float)currentCar.StartTorque) + ((float)currentCar.TorqueUpgrade * (float)Account.instance.TorquePerUpgrade));
+		Power.Value = 0.003030303f * (currentCar.StartPower + (float)currentCar.PowerUpgrade * Account.instance.PowerPerUpgrade);
+		Torque.Value = 0.0015151515f * (currentCar.StartTorque + (float)currentCar.TorqueUpgrade * Account.instance.TorquePerUpgrade);
 
 		// Nitro is offset by 4000 before scaling, so a nitro of 4000 shows an empty bar.
-		Nitro.Value = (0.00027277687f) * (((float)currentCar.Nitro + (float)currentCar.NitroUpgrade * (float)Account.instance.NitroPerUpgrade)-4000);
+		Nitro.Value = 0.00027277687f * (currentCar.Nitro + currentCar.NitroUpgrade * Account.instance.NitroPerUpgrade - 4000);
 
 		dfLabel UpgradeCost = Power.gameObject.transform.FindChild ("Cost").GetComponent<dfLabel>();
 		dfLabel UpgradeAmount = Power.gameObject.transform.FindChild ("Amount").GetComponent<dfLabel>();
@@ -320,37 +320,37 @@ public class Garage : MonoBehaviour {
 		if (currentCar.PowerUpgrade < 5) {
 			// The cost is the stat value after the next upgrade times the price per unit, e.g.
 			// start 100, 2 upgrades of 10 and 5 per unit gives 130 * 5 = 650.
-			UpgradeCost.Text = "$ " + (((float)currentCar.StartPower + ((float)currentCar.PowerUpgrade + 1f) * (float)Account.instance.PowerPerUpgrade) * Account.instance.PricePerPower).ToString();
+			UpgradeCost.Text = "$ " + ((currentCar.StartPower + (currentCar.PowerUpgrade + 1f) * Account.instance.PowerPerUpgrade) * Account.instance.PricePerPower).ToString();
 			Power.gameObject.transform.FindChild ("Upgrade").GetComponent<dfButton>().Enable();
 		} else {
 			UpgradeCost.Text = "Max";
 			Power.gameObject.transform.FindChild ("Upgrade").GetComponent<dfButton>().Disable();
 		}
-		UpgradeAmount.Text = ((float)currentCar.StartPower + ((float)currentCar.PowerUpgrade) * (float)Account.instance.PowerPerUpgrade).ToString();
+		UpgradeAmount.Text = (currentCar.StartPower + (float)currentCar.PowerUpgrade * Account.instance.PowerPerUpgrade).ToString();
 
 		UpgradeCost = Torque.gameObject.transform.FindChild ("Cost").GetComponent<dfLabel>();
 		UpgradeAmount = Torque.gameObject.transform.FindChild ("Amount").GetComponent<dfLabel>();
 		
 		if (currentCar.TorqueUpgrade < 5) {
-			UpgradeCost.Text = "$ " + (((float)currentCar.StartTorque + ((float)currentCar.TorqueUpgrade + 1f) * (float)Account.instance.TorquePerUpgrade) * Account.instance.PricePerTorque).ToString();
+			UpgradeCost.Text = "$ " + ((currentCar.StartTorque + (currentCar.TorqueUpgrade + 1f) * Account.instance.TorquePerUpgrade) * Account.instance.PricePerTorque).ToString();
 			Torque.gameObject.transform.FindChild ("Upgrade").GetComponent<dfButton>().Enable();
 		} else {
 			UpgradeCost.Text = "Max";
 			Torque.gameObject.transform.FindChild ("Upgrade").GetComponent<dfButton>().Disable();
 		}
-		UpgradeAmount.Text = ((float)currentCar.StartTorque + ((float)currentCar.TorqueUpgrade) * (float)Account.instance.TorquePerUpgrade).ToString();
+		UpgradeAmount.Text = (currentCar.StartTorque + (float)currentCar.TorqueUpgrade * Account.instance.TorquePerUpgrade).ToString();
 
 		UpgradeCost = Nitro.gameObject.transform.FindChild ("Cost").GetComponent<dfLabel>();
 		UpgradeAmount = Nitro.gameObject.transform.FindChild ("Amount").GetComponent<dfLabel>();
 		
 		if (currentCar.NitroUpgrade < 5) {
-			UpgradeCost.Text = "$ " + Mathf.RoundToInt(((float)currentCar.Nitro + ((float)currentCar.NitroUpgrade + 1f) * (float)Account.instance.NitroPerUpgrade) * Account.instance.PricePerNitro).ToString();
+			UpgradeCost.Text = "$ " + Mathf.RoundToInt((currentCar.Nitro + (currentCar.NitroUpgrade + 1f) * Account.instance.NitroPerUpgrade) * Account.instance.PricePerNitro).ToString();
 			Nitro.gameObject.transform.FindChild ("Upgrade").GetComponent<dfButton>().Enable();
 		} else {
 			UpgradeCost.Text = "Max";
 			Nitro.gameObject.transform.FindChild ("Upgrade").GetComponent<dfButton>().Disable();
 		}
-		UpgradeAmount.Text = ((float)currentCar.Nitro + ((float)currentCar.NitroUpgrade) * (float)Account.instance.NitroPerUpgrade).ToString();
+		UpgradeAmount.Text = (currentCar.Nitro + currentCar.NitroUpgrade * Account.instance.NitroPerUpgrade).ToString();
 		
 	}
 
@@ -359,8 +359,8 @@ public class Garage : MonoBehaviour {
 	public void UpgradePower () {
 		// The stat value is truncated to int before multiplying by the price, so it can differ
 		// from the float price shown in SetUpgrades.
-		if (Account.instance.Money - ((int)((float)currentCar.StartPower + (float)(currentCar.PowerUpgrade + 1f) * (float)Account.instance.PowerPerUpgrade) * Account.instance.PricePerPower) >= 0) {
-		Account.instance.Money -= ((int)((float)currentCar.StartPower + (float)(currentCar.PowerUpgrade + 1f) * (float)Account.instance.PowerPerUpgrade) * Account.instance.PricePerPower);
+		if (Account.instance.Money - ((int)(currentCar.StartPower + (currentCar.PowerUpgrade + 1f) * Account.instance.PowerPerUpgrade) * Account.instance.PricePerPower) >= 0) {
+		Account.instance.Money -= ((int)(currentCar.StartPower + (currentCar.PowerUpgrade + 1f) * Account.instance.PowerPerUpgrade) * Account.instance.PricePerPower);
 		currentCar.PowerUpgrade += 1;
 		}
 
@@ -372,8 +372,8 @@ public class Garage : MonoBehaviour {
 	}
 
 	public void UpgradeTorque () {
-		if (Account.instance.Money - ((int)((float)currentCar.StartTorque + (float)(currentCar.TorqueUpgrade + 1f) * (float)Account.instance.TorquePerUpgrade) * Account.instance.PricePerTorque) >= 0) {
-		Account.instance.Money -= ((int)((float)currentCar.StartTorque + (float)(currentCar.TorqueUpgrade + 1f) * (float)Account.instance.TorquePerUpgrade) * Account.instance.PricePerTorque);
+		if (Account.instance.Money - ((int)(currentCar.StartTorque + (currentCar.TorqueUpgrade + 1f) * Account.instance.TorquePerUpgrade) * Account.instance.PricePerTorque) >= 0) {
+		Account.instance.Money -= ((int)(currentCar.StartTorque + (currentCar.TorqueUpgrade + 1f) * Account.instance.TorquePerUpgrade) * Account.instance.PricePerTorque);
 		currentCar.TorqueUpgrade += 1;
 		}
 
@@ -386,8 +386,8 @@ public class Garage : MonoBehaviour {
 	public void UpgradeNitro () {
 		// The nitro cost is rounded to a whole amount, matching the rounded label shown in
 		// SetUpgrades.
-		if (Account.instance.Money - Mathf.RoundToInt(((int)((float)currentCar.Nitro + (float)(currentCar.NitroUpgrade + 1f) * (float)Account.instance.NitroPerUpgrade) * Account.instance.PricePerNitro)) >= 0) {
-		Account.instance.Money -= Mathf.RoundToInt(((int)((float)currentCar.Nitro + (float)(currentCar.NitroUpgrade + 1f) * (float)Account.instance.NitroPerUpgrade) * Account.instance.PricePerNitro));
+		if (Account.instance.Money - Mathf.RoundToInt((int)(currentCar.Nitro + (currentCar.NitroUpgrade + 1f) * Account.instance.NitroPerUpgrade) * Account.instance.PricePerNitro) >= 0) {
+		Account.instance.Money -= Mathf.RoundToInt((int)(currentCar.Nitro + (currentCar.NitroUpgrade + 1f) * Account.instance.NitroPerUpgrade) * Account.instance.PricePerNitro);
 		currentCar.NitroUpgrade += 1;
 		}
 
